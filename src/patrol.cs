@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Sets ai_agent.target to each patrol point in turn, wrapping around. Needs at least one point.
 /// </summary>
 [System.Serializable]
-public class d : MonoBehaviour {
+public class patrol : MonoBehaviour {
 	
 	Transform my_trans;
 	

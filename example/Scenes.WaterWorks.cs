@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    // ---- layout (levels 2, 7, 12): water, platforms and lifts ----
+
+    static void WaterWorks()
+    {
+        Rig(new Vector3(0, 0.5f, 0), true);
+        Ground("ground", -10, 70);
+        LevelEnd(new Vector3(60, 1.5f, 0));
+    }
+}
