@@ -41,6 +41,11 @@ public class player_move : MonoBehaviour{
     blob_shadow_s  = this.gameObject.GetComponent<player_shadow>();
     collision_sounds_s  = this.gameObject.GetComponent<collision_sounds>();
   }
+  public void Start(){
+    // Both disable themselves in Awake; by now every Awake has run.
+    power_manager_s.enabled = true;
+    cloak_script_s.enabled = true;
+  }
   public void Update(){
     if(dead) return;
     speed = rigidbody.velocity.magnitude;
@@ -155,6 +160,7 @@ public class player_move : MonoBehaviour{
     }
   }
   public void OnCollisionEnter(Collision collision){
+    collision_sounds_s.PlayOneBump();
     // Only a hard hit from an enemy kills, when the relative speed is above 15.
     if(collision.collider.tag == "ai_enemy") if(collision.relativeVelocity.magnitude > 15){
       die(true);
