@@ -25,12 +25,14 @@ public class Host
         for (int i = 0; i < n && !World.quit; i++) World.Step();
     }
 
-    /// <summary>Holds a key for n frames, then one frame with it released.</summary>
-    public void Hold(KeyCode key, int n)
+    /// <summary>Holds keys for n frames, then one frame with them released.</summary>
+    public void Hold(KeyCode key, int n, params KeyCode[] more)
     {
         Input.held.Add(key);
+        Input.held.UnionWith(more);
         Frames(n);
         Input.held.Remove(key);
+        Input.held.ExceptWith(more);
         Frames(1);
     }
 
@@ -63,7 +65,10 @@ public class Host
             switch (w[0])
             {
                 case "frames": Frames(int.Parse(w[1])); break;
-                case "hold": Hold(Enum.Parse<KeyCode>(w[1]), int.Parse(w[2])); break;
+                case "hold":
+                    var keys = w[1].Split('+').Select(Enum.Parse<KeyCode>).ToArray();
+                    Hold(keys[0], int.Parse(w[2]), keys.Skip(1).ToArray());
+                    break;
                 case "press": Hold(Enum.Parse<KeyCode>(w[1]), 1); break;
                 case "click": Click(Num(w[1]), Num(w[2])); break;
                 case "touch": Touch(Num(w[1]), Num(w[2]), int.Parse(w[3])); break;
