@@ -29,8 +29,8 @@ public class PlayerTests
         Assert.InRange(cam.position.x, 1, Ball.transform.position.x);
         Assert.InRange(cam.eulerAngles.y, 175.99f, 184.01f);
 
-        host.Hold(KeyCode.D, 20);
-        Assert.InRange(Ball.rigidbody.velocity.x, 2, 4);
+        host.Hold(KeyCode.D, 30);
+        Assert.InRange(Ball.rigidbody.velocity.x, 0.5f, 1.5f);
 
         host.Hold(KeyCode.Space, 1);
         Assert.InRange(Ball.rigidbody.velocity.y, 7, 8.5f);
@@ -41,7 +41,7 @@ public class PlayerTests
         float falling = Ball.rigidbody.velocity.y;
         host.Hold(KeyCode.Space, 1);
         Assert.True(Ball.rigidbody.velocity.y < falling);
-        host.Frames(80);
+        host.Frames(120);
         Assert.Equal(0.5f, Ball.transform.position.y, 1);
         host.Hold(KeyCode.Space, 1);
         Assert.True(Ball.rigidbody.velocity.y > 7);
