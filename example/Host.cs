@@ -28,9 +28,15 @@ public class Host
     /// <summary>Holds a key for n frames, then one frame with it released.</summary>
     public void Hold(KeyCode key, int n)
     {
-        Input.held.Add(key);
+        Hold(new[] { key }, n);
+    }
+
+    /// <summary>Holds keys together (typed X+W) for n frames, then one frame with them released.</summary>
+    public void Hold(KeyCode[] keys, int n)
+    {
+        foreach (var key in keys) Input.held.Add(key);
         Frames(n);
-        Input.held.Remove(key);
+        foreach (var key in keys) Input.held.Remove(key);
         Frames(1);
     }
 
@@ -63,8 +69,8 @@ public class Host
             switch (w[0])
             {
                 case "frames": Frames(int.Parse(w[1])); break;
-                case "hold": Hold(Enum.Parse<KeyCode>(w[1]), int.Parse(w[2])); break;
-                case "press": Hold(Enum.Parse<KeyCode>(w[1]), 1); break;
+                case "hold": Hold(Keys(w[1]), int.Parse(w[2])); break;
+                case "press": Hold(Keys(w[1]), 1); break;
                 case "click": Click(Num(w[1]), Num(w[2])); break;
                 case "touch": Touch(Num(w[1]), Num(w[2]), int.Parse(w[3])); break;
                 case "tilt": Input.acceleration = new Vector3(Num(w[1]), 0, 0); break;
@@ -78,6 +84,8 @@ public class Host
             output.WriteLine("cannot run: " + line);
         }
     }
+
+    static KeyCode[] Keys(string s) { return s.Split('+').Select(k => Enum.Parse<KeyCode>(k)).ToArray(); }
 
     static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 

@@ -68,7 +68,7 @@ namespace UnityEngine
         {
             for (Type t = src.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(dst, Remap(f.GetValue(src), map));
+                    if (!f.IsNotSerialized) f.SetValue(dst, Remap(f.GetValue(src), map));
         }
 
         static object Remap(object v, Dictionary<Object, Object> map)
