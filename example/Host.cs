@@ -101,6 +101,7 @@ public class Host
             if ((r == null || !r.enabled) && text == null && light == null) continue;
             var line = "  " + go.name + " " + go.transform.position;
             if (r != null && r.enabled && r.material != null) line += " material " + r.material.name;
+            if (r is LineRenderer) line += " line " + string.Join(" to ", ((LineRenderer)r).positions);
             if (text != null) line += " text \"" + text.text + "\"";
             if (light != null) line += " light " + light.color;
             s.WriteLine(line);
