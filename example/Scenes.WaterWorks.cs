@@ -59,12 +59,16 @@ public static partial class Scenes
         // The fan pushes away from a point 2 below itself, so its zone starts 0.5 ahead of it and
         // throws up and forward; the ball shoves the block into the zone, which breaks it.
         var fan = Obj("fan", new Vector3(29.5f, 3, 0));
+        fan.layer = 2;
         Look(fan, "fan");
         var fanZone = fan.AddComponent<BoxCollider>();
         fanZone.isTrigger = true;
         fanZone.center = new Vector3(2, 1.25f, 0);
         fanZone.size = new Vector3(3, 2.5f, 4);
         fan.AddComponent<fan_trigger>().sparks = Fx("sparks");
+        // Behind the ball's path, a fly bot patrols into the fan, which kills it.
+        BotYardFlyBot(new Vector3(35, 4.5f, -1.5f), false,
+            BotYardWaypoint(new Vector3(36, 4.5f, -1.5f)), BotYardWaypoint(new Vector3(31, 4.5f, -1.5f)));
         var block = Box("fan_block", new Vector3(29.48f, 4, 0), new Vector3(1, 2, 1), "block");
         block.tag = "breakable";
         Body(block);

@@ -95,6 +95,8 @@ public class WaterTests
         var airCrate = GameObject.Find("air_crate").transform;
         host.Frames(60);
         Assert.True(airCrate.position.y > 4.5f);
+        Assert.Null(GameObject.Find("fly_bot"));
+        Assert.NotNull(GameObject.Find("bot_wreck(Clone)"));
 
         var player = Ball.GetComponent<player_move>();
         var gui = Ball.GetComponent<in_game_gui>();
@@ -103,7 +105,7 @@ public class WaterTests
         Assert.True(ys.Max() > 4, "the updraft lifts the ball");
         Assert.Null(GameObject.Find("fan_block"));
         Assert.NotNull(GameObject.Find("block_pieces(Clone)"));
-        Assert.Equal(20, gui.actual_score);
+        Assert.Equal(120, gui.actual_score);
         Assert.Equal(100, player.player_health);
 
         var vys = Watch(host, 30, () => Ball.rigidbody.velocity.y, KeyCode.A);
