@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material;
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -124,8 +123,6 @@ namespace UnityEngine
             }
             set { projection = value; customProjection = true; }
         }
-
-        public void ResetProjectionMatrix() { customProjection = false; }
 
         /// <summary>World to camera space, where the camera looks down -Z (OpenGL's convention).</summary>
         public Matrix4x4 worldToCameraMatrix

@@ -256,7 +256,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Transform parent
         {
@@ -294,7 +293,6 @@ namespace UnityEngine
             if (point != position) rotation = Quaternion.LookRotation(point - position, Vector3.up);
         }
 
-        public int childCount { get { return kids.Count; } }
         public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
     }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
         FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public class Rigidbody : Component
     {
@@ -27,7 +26,6 @@ namespace UnityEngine
         {
             if (!isKinematic) velocity = Keep(velocity + force / mass * 0.02f);
         }
-        public void AddForce(Vector3 force, ForceMode mode) { AddForce(force); }
 
         internal Vector3 Keep(Vector3 v)
         {

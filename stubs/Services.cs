@@ -28,16 +28,13 @@ namespace UnityEngine
         public static float deltaTime = 0.02f;
         public static float fixedDeltaTime = 0.02f;
         public static float time { get { return (float)now; } }
-        public static int frameCount { get { return World.frame; } }
         internal static void Advance() { deltaTime = 0.02f * timeScale; now += deltaTime; }
         internal static void Reset() { now = 0; timeScale = 1; deltaTime = 0.02f; }
     }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
@@ -50,13 +47,11 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static Touch[] touches = new Touch[0];
         public static Vector3 acceleration;
-        public static int touchCount { get { return touches.Length; } }
 
         public static bool GetKey(KeyCode key) { return now.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !now.Contains(key) && before.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         internal static void BeginFrame() { before = now; now = new HashSet<KeyCode>(held); }
@@ -90,15 +85,12 @@ namespace UnityEngine
         public string name = "";
         public int fontSize;
         public Font font;
-        public GUIStyle() { }
         public GUIStyle(string name) { this.name = name; }
     }
 
     public class GUISkin : Object
     {
         public GUIStyle label = new GUIStyle("label");
-        public GUIStyle button = new GUIStyle("button");
-        public GUIStyle box = new GUIStyle("box");
     }
 
     public static class GUI
@@ -128,7 +120,6 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text) { Record("label", position, text, null, null); }
         public static void Box(Rect position, string text) { Record("box", position, text, null, null); }
-        public static bool Button(Rect position, string text) { return Button(position, text, current.button); }
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             var call = Record("button", position, text, style, null);
@@ -188,7 +179,6 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { int v; return ints.TryGetValue(key, out v) ? v : defaultValue; }
-        public static bool HasKey(string key) { return ints.ContainsKey(key); }
         public static void SetInt(string key, int value)
         {
             ints[key] = value;
@@ -224,10 +214,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine("log: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 }
 

@@ -119,8 +119,7 @@ public class SettingsTests
         Assert.True(Time.timeScale < 0.001f);
 
         host.Click(Tex("touch_on"));
-        Assert.True(PlayerPrefs.HasKey("use_acc"));
-        Assert.Equal(0, PlayerPrefs.GetInt("use_acc"));
+        Assert.Equal(0, PlayerPrefs.GetInt("use_acc", -1));
         Assert.Equal(1, Time.timeScale);
         host.Frames(1);
         Assert.Null(Play.Get<mobile_controll_ask>("controls_hint"));
