@@ -54,7 +54,12 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
-        internal static void BeginFrame() { before = now; now = new HashSet<KeyCode>(held); }
+        internal static void BeginFrame()
+        {
+            before = now;
+            now = new HashSet<KeyCode>(held);
+            if (GetKeyDown(KeyCode.Mouse0)) GUI.pressed.Clear();
+        }
         internal static void Reset()
         {
             held.Clear(); now.Clear(); before.Clear();
@@ -98,9 +103,10 @@ namespace UnityEngine
         static GUISkin defaultSkin = new GUISkin(), current = defaultSkin;
         public static Matrix4x4 matrix = Matrix4x4.identity;
         public static Color contentColor = Color.white;
+        internal static HashSet<string> pressed = new HashSet<string>();
         public static GUISkin skin { get { return current; } set { current = value ?? defaultSkin; } }
 
-        internal static void Reset() { defaultSkin = new GUISkin(); BeginCall(); }
+        internal static void Reset() { defaultSkin = new GUISkin(); pressed.Clear(); BeginCall(); }
         internal static void BeginCall() { matrix = Matrix4x4.identity; contentColor = Color.white; current = defaultSkin; }
 
         internal static Rect ToScreen(Rect r)
@@ -124,7 +130,11 @@ namespace UnityEngine
         {
             var call = Record("button", position, text, style, null);
             Vector2 m = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-            return Input.GetMouseButtonUp(0) && m.x >= call.rect.x && m.x < call.rect.xMax && m.y >= call.rect.y && m.y < call.rect.yMax;
+            if (!(m.x >= call.rect.x && m.x < call.rect.xMax && m.y >= call.rect.y && m.y < call.rect.yMax)) return false;
+            // A click is a press and a release on the same button, so one that appears between the two does not fire.
+            string key = call.rect + call.style;
+            if (Input.GetKeyDown(KeyCode.Mouse0)) pressed.Add(key);
+            return Input.GetMouseButtonUp(0) && pressed.Contains(key);
         }
         public static void DrawTexture(Rect position, Texture image) { Record("texture", position, null, null, image); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
