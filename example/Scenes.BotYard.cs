@@ -13,12 +13,12 @@ public static partial class Scenes
         Ground("ground", 16, 60, -2);
 
         // E1: a fly bot patrols near the start in sight of the ball. The gate at x 8 lets the ball
-        // roll under it but hides it from the bot, and the waypoints above the gate lead it round.
+        // roll under it (it hangs above the ground) but hides it from the bot, and the waypoints above the gate lead it round.
         var p1 = BotYardWaypoint(new Vector3(-5, 4, 0));
         var p2 = BotYardWaypoint(new Vector3(-1, 4, 0));
         BotYardWaypoint(new Vector3(6, 7, 0));
         BotYardWaypoint(new Vector3(10, 7, 0));
-        BotYardWall("gate", 8, 1.2f, 6, 2);
+        Solid("gate", 7, 9, 1.2f, 6, "wall");
         BotYardFlyBot(new Vector3(-3, 4, 0), false, p1, p2);
 
         // E9: a gas tank below the ledge for the ball to drop onto, and a block under the drop.
@@ -35,7 +35,7 @@ public static partial class Scenes
 
         // E1: behind a second gate, a kamikaze bot and a guard bot flying together; they pin a ball
         // that the low wall ahead has stopped.
-        BotYardWall("yard_gate", 34, -0.8f, 4, 2);
+        Solid("yard_gate", 33, 35, -0.8f, 4, "wall");
         BotYardWaypoint(new Vector3(32, 5, 0));
         BotYardWaypoint(new Vector3(36, 5, 0));
         var k1 = BotYardWaypoint(new Vector3(36, 2.5f, 0));
@@ -47,7 +47,7 @@ public static partial class Scenes
 
         // E2: behind a low wall, a block and the enemy sphere between its waypoints, which lie by
         // the walls so that the sphere turns back even after drifting while far from the ball.
-        BotYardWall("sphere_wall", 47.5f, -2, 0.5f, 1);
+        Solid("sphere_wall", 47, 48, -2, 0.5f, "wall");
         BotYardBlock(new Vector3(48.5f, -1.5f, 0), 10, 5);
         var left = Obj("sphere_wp_left", new Vector3(57.3f, -1.5f, 0));
         var right = Obj("sphere_wp_right", new Vector3(49.3f, -1.5f, 0));
@@ -60,15 +60,7 @@ public static partial class Scenes
         With<enemy_sphere>(enemy, s => { s.left_wp = left.transform; s.right_wp = right.transform; s.spikes = spikes.transform; });
 
         LevelEnd(new Vector3(57, -0.5f, 0));
-        BotYardWall("end_wall", 58.5f, -2, 2, 1);
-    }
-
-    /// <summary>A wall from `bottom` to `top`; a gate hangs above the ground, for the ball to roll under.</summary>
-    static GameObject BotYardWall(string name, float x, float bottom, float top, float width)
-    {
-        var go = Box(name, new Vector3(x, (bottom + top) / 2, 0), new Vector3(width, top - bottom, 4), "wall");
-        go.layer = 18;
-        return go;
+        Solid("end_wall", 58, 59, -2, 2, "wall");
     }
 
     static GameObject BotYardWaypoint(Vector3 position)
@@ -107,13 +99,8 @@ public static partial class Scenes
 
     static GameObject BotYardBlock(Vector3 position, int reward, float breakSpeed)
     {
-        var block = Box("wall_block", position, Vector3.one, "wall_block");
-        block.tag = "breakable";
+        var block = Breakable("wall_block", position, Vector3.one, reward, breakSpeed);
         Body(block);
-        With<wall_block>(block, s =>
-        {
-            s.reward = reward; s.break_speed = breakSpeed; s.broaken_prefab = Pieces("block_debris", "block_piece", true); s.dust_fx = Fx("block_dust");
-        });
         return block;
     }
 }

@@ -90,13 +90,8 @@ public static partial class Scenes
     /// <summary>A breakable block; one that floats has no gravity.</summary>
     static GameObject MinefieldBlock(Vector3 position, bool gravity)
     {
-        var go = Box("block", position, Vector3.one, "block");
-        go.tag = "breakable";
+        var go = Breakable("block", position, Vector3.one, 10, 5);
         Body(go, false, gravity);
-        With<wall_block>(go, s =>
-        {
-            s.reward = 10; s.broaken_prefab = Pieces("block_broken", "block_piece", true); s.dust_fx = Fx("dust");
-        });
         return go;
     }
 }

@@ -27,12 +27,7 @@ public static partial class Scenes
 
         // The floor turret at x 14 looks back toward the start: its view cone reaches to x 5, over a
         // block that the ball cannot break by rolling into it.
-        var block = Box("wall_block", new Vector3(9, 0.3f, 0), new Vector3(0.6f, 0.6f, 2), "wall_block");
-        block.tag = "breakable";
-        With<wall_block>(block, s =>
-        {
-            s.break_speed = 10; s.reward = 20; s.broaken_prefab = Pieces("block_debris", "block_piece", true); s.dust_fx = Fx("dust");
-        });
+        Breakable("wall_block", new Vector3(9, 0.3f, 0), new Vector3(0.6f, 0.6f, 2), 20, 10);
         var turret = Box("floor_turret", new Vector3(14, 0.5f, 0), new Vector3(1, 1, 2), "floor_turret");
         turret.AddComponent<Animator>();
         turret.AddComponent<AudioSource>();

@@ -33,8 +33,8 @@ public static partial class Scenes
         // The pool: a trigger whose object sits at the surface (y -0.2), which the floaters read,
         // over a basin down to -2; a buoy and a crate fall in behind the ball's path.
         Ground("pool_floor", 9, 17, -2);
-        WaterBlock("pool_side_1", 9, 10, -2, 0);
-        WaterBlock("pool_side_2", 16, 17, -2, 0);
+        Solid("pool_side_1", 9, 10, -2, 0, "ground");
+        Solid("pool_side_2", 16, 17, -2, 0, "ground");
         var pool = Box("pool", new Vector3(13, -0.2f, 0), new Vector3(6, 1.8f, 4), "water", null, true);
         pool.GetComponent<BoxCollider>().center = new Vector3(0, -0.9f, 0);
         pool.tag = "pool";
@@ -50,8 +50,8 @@ public static partial class Scenes
         // A lift up a cliff to a ledge at y 3, under a ceiling.
         Ground("ground_2", 16, 22);
         WaterLift("lift_up", new Vector3(20, -0.25f, 0), new Vector3(2, 0.5f, 4), new Vector3(0, 0.85f, 0), false, false);
-        WaterBlock("ledge", 21, 34, 0, 3);
-        WaterBlock("ceiling", 17, 34, 5.5f, 6.5f);
+        Solid("ledge", 21, 34, 0, 3, "ground");
+        Solid("ceiling", 17, 34, 5.5f, 6.5f, "ground");
 
         // On the ledge: an updraft with a crate held in it, then a fan behind a block.
         With<air_lift>(Box("air_lift", new Vector3(26, 4.25f, 0), new Vector3(2, 2.5f, 4), "air_stream", null, true), s => s.force = 20);
@@ -69,21 +69,14 @@ public static partial class Scenes
         // Behind the ball's path, a fly bot patrols into the fan, which kills it.
         BotYardFlyBot(new Vector3(35, 4.5f, -1.5f), false,
             BotYardWaypoint(new Vector3(36, 4.5f, -1.5f)), BotYardWaypoint(new Vector3(31, 4.5f, -1.5f)));
-        var block = Box("fan_block", new Vector3(29.48f, 4, 0), new Vector3(1, 2, 1), "block");
-        block.tag = "breakable";
-        Body(block);
-        With<wall_block>(block, s =>
-        {
-            s.broaken_prefab = Pieces("block_pieces", "block_piece", true); s.dust_fx = Fx("dust");
-            s.break_speed = 10; s.reward = 20;
-        });
+        Body(Breakable("fan_block", new Vector3(29.48f, 4, 0), new Vector3(1, 2, 1), 20, 10));
 
         // Down again, then a moving platform over a pit; a crate pushed once at random sits in the
         // pit's far corner.
         Ground("ground_3", 34, 44);
         Ground("pit_floor", 43, 53, -3);
-        WaterBlock("pit_side_1", 43, 44, -3, 0);
-        WaterBlock("pit_side_2", 52, 53, -3, 0);
+        Solid("pit_side_1", 43, 44, -3, 0, "ground");
+        Solid("pit_side_2", 52, 53, -3, 0, "ground");
         Body(Box("crate_random", new Vector3(51.6f, -2.6f, -1.2f), new Vector3(0.8f, 0.8f, 0.8f), "crate")).gameObject.AddComponent<random_force>();
         var plat = Box("platform", new Vector3(45.5f, -0.25f, 0), new Vector3(3, 0.5f, 4), "platform");
         Box("platform_one", plat.transform.position + new Vector3(0, 0.65f, 0), new Vector3(3, 0.8f, 4), null, plat.transform, true);
@@ -103,14 +96,6 @@ public static partial class Scenes
         var cartEnd = Obj("cart_end", new Vector3(60, 0.15f, 0));
         With<rail_cart>(cart, s => { s.start = cartStart.transform; s.end = cartEnd.transform; s.speed = 2; s.whells = wheels; });
         LevelEnd(new Vector3(64, 1.5f, 0));
-    }
-
-    /// <summary>A block of ground from one x to another and one height to another.</summary>
-    static GameObject WaterBlock(string name, float fromX, float toX, float bottom, float top)
-    {
-        var go = Box(name, new Vector3((fromX + toX) / 2, (bottom + top) / 2, 0), new Vector3(toX - fromX, top - bottom, 4), "ground");
-        go.layer = 18;
-        return go;
     }
 
     /// <summary>A lift: the moving object and its lift_trigger child; neither flag set means up.</summary>

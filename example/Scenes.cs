@@ -102,17 +102,34 @@ public static partial class Scenes
         return World.Prefab(go);
     }
 
-    static GameObject Ground(string name, float fromX, float toX, float top = 0)
+    /// <summary>A solid block on the ground layer, from one x to another and one height to another.</summary>
+    static GameObject Solid(string name, float fromX, float toX, float bottom, float top, string material)
     {
-        var go = Box(name, new Vector3((fromX + toX) / 2, top - 0.5f, 0), new Vector3(toX - fromX, 1, 4), "ground");
+        var go = Box(name, new Vector3((fromX + toX) / 2, (bottom + top) / 2, 0), new Vector3(toX - fromX, top - bottom, 4), material);
         go.layer = 18;
         return go;
     }
 
+    static GameObject Ground(string name, float fromX, float toX, float top = 0)
+    {
+        return Solid(name, fromX, toX, top - 1, top, "ground");
+    }
+
     static GameObject Wall(string name, float x, float height, float width = 1)
     {
-        var go = Box(name, new Vector3(x, height / 2, 0), new Vector3(width, height, 4), "wall");
-        go.layer = 18;
+        return Solid(name, x - width / 2, x + width / 2, 0, height, "wall");
+    }
+
+    /// <summary>A block tagged breakable, with its debris and dust; callers give it a body where it needs one.</summary>
+    static GameObject Breakable(string name, Vector3 position, Vector3 size, int reward, float breakSpeed)
+    {
+        var go = Box(name, position, size, "wall_block");
+        go.tag = "breakable";
+        With<wall_block>(go, s =>
+        {
+            s.reward = reward; s.break_speed = breakSpeed;
+            s.broaken_prefab = Pieces("block_debris", "block_piece", true); s.dust_fx = Fx("block_dust");
+        });
         return go;
     }
 

@@ -1,11 +1,11 @@
 // The bot yard (levels 3 and 8): fly bots, the enemy sphere, the gas tank and wall blocks.
 using System.Linq;
 using UnityEngine;
+using static Play;
 using Xunit;
 
 public class BotTests
 {
-    static GameObject Ball { get { return GameObject.Find("Player_sphere"); } }
     static bool BallDead { get { return Ball.GetComponent<player_move>().dead; } }
     static int Score { get { return Ball.GetComponent<in_game_gui>().actual_score; } }
     static GameObject[] Bots { get { return World.Objects.Where(o => o.name == "fly_bot").ToArray(); } }

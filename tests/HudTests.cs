@@ -1,11 +1,10 @@
 using System.Linq;
 using UnityEngine;
+using static Play;
 using Xunit;
 
 public class HudTests
 {
-    static GameObject Ball { get { return GameObject.Find("Player_sphere"); } }
-
     [Fact]
     public void ScoreBumpsAndPauseMenuStopsAndRestartsTime()
     {

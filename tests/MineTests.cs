@@ -53,7 +53,7 @@ public class MineTests
         Assert.Equal(3.75f, second.transform.position.y, 2);
         host.Frames(115);
         Assert.DoesNotContain(World.Objects, o => o.name == "block" && o.transform.position.y > 3);
-        var pieces = All("block_broken(Clone)").Single().GetComponentsInChildren(typeof(Rigidbody));
+        var pieces = All("block_debris(Clone)").Single().GetComponentsInChildren(typeof(Rigidbody));
         Assert.All(pieces, p => Assert.True(((Rigidbody)p).velocity.x < -1));
         host.Frames(30);
         Assert.True(CameraToCannon > 20);
@@ -116,7 +116,7 @@ public class MineTests
         Assert.Equal(3.5f, Y("spike_pair"), 2);
         Assert.Equal(1, Y("spike_single"), 2);
         Assert.DoesNotContain(World.Objects, o => o.name == "block" && o.transform.position.x == 25);
-        Assert.Equal(25, All("block_broken(Clone)").Single().transform.position.x, 2);
+        Assert.Equal(25, All("block_debris(Clone)").Single().transform.position.x, 2);
 
         host.Frames(90);
         Assert.False(Dead);

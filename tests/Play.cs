@@ -1,4 +1,5 @@
 // Helpers for the tests: each test builds a scene through the example's Host, as the game starts.
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,6 +11,25 @@ public static class Play
     public static Host Level(int level, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
     {
         return new Host(level, platform, null, new StringWriter());
+    }
+
+    public static GameObject Ball { get { return GameObject.Find("Player_sphere"); } }
+
+    /// <summary>Runs frames until done, at most max; returns the frames run.</summary>
+    public static int Until(this Host host, Func<bool> done, int max)
+    {
+        int n = 0;
+        for (; n < max && !done(); n++) host.Frames(1);
+        Xunit.Assert.True(done(), "not within " + max + " frames");
+        return n;
+    }
+
+    /// <summary>Holds a key until done, at most max frames.</summary>
+    public static void HoldUntil(this Host host, KeyCode key, Func<bool> done, int max = 600)
+    {
+        Input.held.Add(key);
+        try { host.Until(done, max); }
+        finally { Input.held.Remove(key); }
     }
 
     public static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }

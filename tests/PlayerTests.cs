@@ -1,18 +1,10 @@
 using System.Linq;
 using UnityEngine;
+using static Play;
 using Xunit;
 
 public class PlayerTests
 {
-    static GameObject Ball { get { return GameObject.Find("Player_sphere"); } }
-
-    static void HoldUntil(Host host, KeyCode key, System.Func<bool> done, int most = 600)
-    {
-        Input.held.Add(key);
-        for (int i = 0; i < most && !done(); i++) host.Frames(1);
-        Input.held.Remove(key);
-    }
-
     [Fact]
     public void MovingJumpingAndTheFollowingCamera()
     {
@@ -69,13 +61,13 @@ public class PlayerTests
     {
         var host = Play.Level(1);
         var gui = Play.Get<in_game_gui>("Player_sphere");
-        HoldUntil(host, KeyCode.A, () => Ball.transform.position.x > 7.5f);
+        host.HoldUntil(KeyCode.A, () => Ball.transform.position.x > 7.5f);
         Assert.Equal(30, gui.actual_score);
-        HoldUntil(host, KeyCode.A, () => Ball.transform.position.x > 9.5f);
+        host.HoldUntil(KeyCode.A, () => Ball.transform.position.x > 9.5f);
         Assert.Equal(55, gui.actual_score);
-        HoldUntil(host, KeyCode.A, () => gui.actual_score == 65, 100);
+        host.HoldUntil(KeyCode.A, () => gui.actual_score == 65, 100);
         Assert.InRange(Ball.transform.position.x, 9.5f, 12);
-        HoldUntil(host, KeyCode.A, () => Ball.transform.position.x > 14.5f);
+        host.HoldUntil(KeyCode.A, () => Ball.transform.position.x > 14.5f);
         Assert.Equal(95, gui.actual_score);
         Assert.Equal(1, PlayerPrefs.GetInt("collected_1"));
         var popup = Play.Get<one_score>("score_popup(Clone)");
@@ -90,7 +82,7 @@ public class PlayerTests
         var host = Play.Level(1);
         var player = Play.Get<player_move>("Player_sphere");
         var gui = Play.Get<in_game_gui>("Player_sphere");
-        HoldUntil(host, KeyCode.A, () => Ball.transform.position.x > 19);
+        host.HoldUntil(KeyCode.A, () => Ball.transform.position.x > 19);
         var lasers = World.Objects.Where(o => o.name == "checkpoint_laser").ToList();
         Assert.Equal("laser_green", lasers[0].renderer.material.name);
         Assert.Equal("laser_red", lasers[1].renderer.material.name);
@@ -98,7 +90,7 @@ public class PlayerTests
         Assert.Single(World.Objects.Where(o => o.name == "check_icon(Clone)"));
         int score = gui.actual_score;
 
-        HoldUntil(host, KeyCode.A, () => !Play.Get<camera_follow>("Main CameraA").enabled, 200);
+        host.HoldUntil(KeyCode.A, () => !Play.Get<camera_follow>("Main CameraA").enabled, 200);
         Assert.True(Ball.rigidbody.velocity.magnitude < 1);
         host.Frames(45);
         Assert.False(player.dead);

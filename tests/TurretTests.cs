@@ -2,11 +2,11 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using static Play;
 using Xunit;
 
 public class TurretTests
 {
-    static GameObject Ball { get { return GameObject.Find("Player_sphere"); } }
     static float X { get { return Ball.transform.position.x; } }
     static int Health { get { return Ball.GetComponent<player_move>().player_health; } }
     static string Ring { get { return GameObject.Find("floor_turret_ring").renderer.material.name; } }
@@ -17,23 +17,6 @@ public class TurretTests
     {
         var lines = World.Objects.Where(o => o.name.StartsWith("comment_line")).Select(o => o.GetComponent<TextMesh>().text.Trim());
         return string.Join(" ", lines.Where(t => t != ""));
-    }
-
-    /// <summary>Runs frames until done, at most max; returns the frames run.</summary>
-    static int Until(Host host, Func<bool> done, int max)
-    {
-        int n = 0;
-        for (; n < max && !done(); n++) host.Frames(1);
-        Assert.True(done(), "not within " + max + " frames");
-        return n;
-    }
-
-    /// <summary>Holds a key until done, at most max frames.</summary>
-    static void HoldUntil(Host host, KeyCode key, Func<bool> done, int max)
-    {
-        Input.held.Add(key);
-        try { Until(host, done, max); }
-        finally { Input.held.Remove(key); }
     }
 
     static void Jump(Host host) { host.Hold(KeyCode.A, 1, KeyCode.Space); }
@@ -49,37 +32,37 @@ public class TurretTests
         Assert.InRange(angle.GetFloat("angle_mec"), -31, -29);
 
         host.Hold(KeyCode.A, 40);
-        Until(host, () => Ring == "ring_orange", 30);
+        host.Until(() => Ring == "ring_orange", 30);
         Assert.InRange(X, 7, 8.3f);
-        Until(host, () => Ball.rigidbody.velocity.magnitude < 0.3f, 20);
+        host.Until(() => Ball.rigidbody.velocity.magnitude < 0.3f, 20);
         float seen = Time.time;
-        Until(host, () => Ring == "ring_red", 150);
+        host.Until(() => Ring == "ring_red", 150);
         Assert.InRange(Time.time - seen, 2.1f, 2.5f);
         var guns = GameObject.Find("floor_turret_guns").transform.position;
         float toward = 180 - Mathf.Atan2(guns.x - X, guns.y - Ball.transform.position.y) * Mathf.Rad2Deg;
         Assert.InRange(angle.GetFloat("angle_mec"), toward - 1, toward + 1);
 
         // The ray meets the block first: the bullets fly in its direction and break it.
-        Until(host, () => Bullets.Length == 2, 5);
+        host.Until(() => Bullets.Length == 2, 5);
         Assert.True(Bullets.All(b => b.directional && b.target == null));
         Assert.True(Play.Heard("floor_turret_shoot"));
-        Until(host, () => GameObject.Find("wall_block") == null, 15);
+        host.Until(() => GameObject.Find("wall_block") == null, 15);
         Assert.NotNull(GameObject.Find("block_debris(Clone)"));
         // Then the ball: the next bullets chase it.
-        Until(host, () => Bullets.Any(b => b.target == Ball.transform), 15);
-        Until(host, () => Health < 100, 15);
+        host.Until(() => Bullets.Any(b => b.target == Ball.transform), 15);
+        host.Until(() => Health < 100, 15);
         Assert.Equal(84, Health);
 
         // Over the turret and turret v2, out beyond 40 units, and back: the turret has calmed,
         // well before losing sight for 10 s would have calmed it.
         float left = Time.time;
         Jump(host);
-        HoldUntil(host, KeyCode.A, () => X > 28.5f, 200);
+        host.HoldUntil(KeyCode.A, () => X > 28.5f, 200);
         Jump(host);
-        HoldUntil(host, KeyCode.A, () => X > 52.5f, 200);
+        host.HoldUntil(KeyCode.A, () => X > 52.5f, 200);
         Assert.Equal("ring_red", Ring);
         float farthest = 0;
-        HoldUntil(host, KeyCode.D, () => (farthest = Mathf.Max(farthest, X)) > 54 && X < 54, 100);
+        host.HoldUntil(KeyCode.D, () => (farthest = Mathf.Max(farthest, X)) > 54 && X < 54, 100);
         Assert.InRange(farthest, 54.6f, 58.5f);
         host.Frames(1);
         Assert.Equal("ring_green", Ring);
@@ -91,28 +74,28 @@ public class TurretTests
     {
         var host = Play.Level(4);
         Assert.Equal("laser_green", Lasers);
-        HoldUntil(host, KeyCode.A, () => X > 5, 60);
+        host.HoldUntil(KeyCode.A, () => X > 5, 60);
         Jump(host);
-        Until(host, () => Grounded && X > 15, 100);
-        HoldUntil(host, KeyCode.D, () => Ball.rigidbody.velocity.x <= 0, 40);
+        host.Until(() => Grounded && X > 15, 100);
+        host.HoldUntil(KeyCode.D, () => Ball.rigidbody.velocity.x <= 0, 40);
         Assert.Contains(Remark(), new[] { "I THINK I CAN SEE YOU!", "WHAT IS THAT THING!", "WHO IS THERE? HEY!" });
 
-        Until(host, () => Lasers == "laser_red", 150);
+        host.Until(() => Lasers == "laser_red", 150);
         Assert.Contains(Remark(), new[] { "YOU LEAVE ME NO CHOICE!", "FOUND YOU RUN!", "WE MEET AGAIN!", "HOW ARE YOU EVEN ALIVE?" });
         World.events.Clear();
-        Assert.InRange(Until(host, () => Play.Heard("turret_v2_shoot"), 70), 55, 61);
-        Until(host, () => Health < 100, 40);
+        Assert.InRange(host.Until(() => Play.Heard("turret_v2_shoot"), 70), 55, 61);
+        host.Until(() => Health < 100, 40);
         Assert.Equal(84, Health);
 
         // Over it and behind it: out of its sight, within 20 units.
         World.events.Clear();
-        HoldUntil(host, KeyCode.A, () => X > 28.5f, 100);
+        host.HoldUntil(KeyCode.A, () => X > 28.5f, 100);
         Assert.True(Play.Heard("turret_v2_shoot"));
         Jump(host);
         float gone = Time.time;
-        Until(host, () => Grounded && X > 36, 100);
-        HoldUntil(host, KeyCode.D, () => Ball.rigidbody.velocity.x <= 0, 40);
-        Until(host, () => Lasers == "laser_green", 200);
+        host.Until(() => Grounded && X > 36, 100);
+        host.HoldUntil(KeyCode.D, () => Ball.rigidbody.velocity.x <= 0, 40);
+        host.Until(() => Lasers == "laser_green", 200);
         Assert.InRange(Time.time - gone, 3.75f, 4.2f);
         Assert.Contains(Remark(), new[] { "LOST IT!", "IT GOT AWAY!", "UNTIL NEXT TIME!", "THAT CREATURE GOT AWAY!" });
         Assert.InRange(X, 40, 50);
@@ -122,9 +105,9 @@ public class TurretTests
     public void TurretV2PushesTheRammingBallAwayAndIsWreckedByIt()
     {
         var host = Play.Level(4);
-        HoldUntil(host, KeyCode.A, () => X > 5, 60);
+        host.HoldUntil(KeyCode.A, () => X > 5, 60);
         Jump(host);
-        HoldUntil(host, KeyCode.A, () => GameObject.Find("turret_v2") == null, 200);
+        host.HoldUntil(KeyCode.A, () => GameObject.Find("turret_v2") == null, 200);
         Assert.True(Ball.rigidbody.velocity.x < 0);
         host.Frames(1);
         Assert.NotNull(GameObject.Find("turret_v2_wreck(Clone)"));
@@ -159,7 +142,7 @@ public class TurretTests
         Assert.Null(GameObject.Find("gas_tank"));
         Assert.True(Play.Heard("explosion"));
         Assert.True(straight);
-        Until(host, () => Bullets.Length == 0, 140);
+        host.Until(() => Bullets.Length == 0, 140);
         Assert.InRange(Time.time, 2.9f, 3.1f);
     }
 
@@ -196,9 +179,9 @@ public class TurretTests
         Assert.Equal("ring_green", Ring);
         Assert.True(GameObject.Find("cloak_mark").renderer.material.GetFloat("_Cutoff") > gauge + 0.2f);
 
-        Until(host, () => !cloak.cloak_active, 150);
+        host.Until(() => !cloak.cloak_active, 150);
         Assert.Equal("ball", Ball.renderer.material.name);
         Assert.Equal(0.9f, cloak.cloak_chardge, 3);
-        Until(host, () => Ring == "ring_orange", 30);
+        host.Until(() => Ring == "ring_orange", 30);
     }
 }

@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using static Play;
 using Xunit;
 
 // P4 in WaterWorks (level 2): the pool, floating things, lifts, the air lift, the fan, the moving
 // platform, the rail cart, the shield, random_force and FollowTransform.
 public class WaterTests
 {
-    static GameObject Ball { get { return GameObject.Find("Player_sphere"); } }
-
     static void Put(Vector3 at) { Ball.transform.position = at; }
 
     /// <summary>Runs frames one by one, holding a key if given, and returns what f read after each.</summary>
@@ -104,7 +103,7 @@ public class WaterTests
         var ys = Watch(host, 55, () => Ball.transform.position.y, KeyCode.A);
         Assert.True(ys.Max() > 4, "the updraft lifts the ball");
         Assert.Null(GameObject.Find("fan_block"));
-        Assert.NotNull(GameObject.Find("block_pieces(Clone)"));
+        Assert.NotNull(GameObject.Find("block_debris(Clone)"));
         Assert.Equal(120, gui.actual_score);
         Assert.Equal(100, player.player_health);
 
