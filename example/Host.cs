@@ -9,6 +9,7 @@ using UnityEngine;
 public class Host
 {
     readonly TextWriter output;
+    bool showHeld; // hold and touch print the screen on the last held frame, before the release
 
     public Host(int level, RuntimePlatform platform, string prefsFile, TextWriter output)
     {
@@ -31,6 +32,7 @@ public class Host
         Input.held.Add(key);
         Input.held.UnionWith(more);
         Frames(n);
+        if (showHeld) output.Write(Show());
         Input.held.Remove(key);
         Input.held.ExceptWith(more);
         Frames(1);
@@ -50,6 +52,7 @@ public class Host
         for (int i = 0; i <= n && !World.quit; i++)
         {
             var phase = i == 0 ? TouchPhase.Began : i < n ? TouchPhase.Stationary : TouchPhase.Ended;
+            if (i == n && showHeld) output.Write(Show());
             Input.touches = new[] { new UnityEngine.Touch { position = position, phase = phase } };
             World.Step();
         }
@@ -60,6 +63,7 @@ public class Host
     {
         var w = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return;
+        showHeld = (w[0] == "hold" || w[0] == "touch") && line.Trim().EndsWith(" show");
         try
         {
             switch (w[0])
@@ -71,7 +75,7 @@ public class Host
                     break;
                 case "press": Hold(Enum.Parse<KeyCode>(w[1]), 1); break;
                 case "click": Click(Num(w[1]), Num(w[2])); break;
-                case "touch": Touch(Num(w[1]), Num(w[2]), int.Parse(w[3])); break;
+                case "touch": Touch(Num(w[1]), Num(w[2]), int.Parse(w[3].Split(' ')[0])); break;
                 case "tilt": Input.acceleration = new Vector3(Num(w[1]), 0, 0); break;
                 case "send": GameObject.Find(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); break;
                 case "show": output.Write(Show()); break;

@@ -294,7 +294,10 @@ public static partial class Scenes
         Ground("ground_2", 26, 60);
         var water = Box("water_surface", new Vector3(24, -1.5f, 0), new Vector3(4, 1, 4), "water", null, true);
         water.tag = "water_surface";
-        cam.AddComponent<ObliqueNear>().plane = water.transform;
+        var waterCam = Obj("water_camera", cam.transform.position, cam.transform);
+        waterCam.transform.rotation = cam.transform.rotation;
+        waterCam.AddComponent<Camera>();
+        waterCam.AddComponent<ObliqueNear>().plane = water.transform;
         cam.AddComponent<IndieEffects>();
 
         var sign = Obj("sign", new Vector3(3, 2.5f, 1));

@@ -67,6 +67,8 @@ public class in_game_gui : MonoBehaviour
     {
         show_menu_settings = true;
         enabled = true;
+        // timeScale persists across scene loads, so the pause or level end's value is reset here.
+        Time.timeScale = 1;
         if (Application.platform == RuntimePlatform.IPhonePlayer | Application.platform == RuntimePlatform.Android) {
             isMobile = true;
         } else {

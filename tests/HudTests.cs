@@ -39,6 +39,7 @@ public class HudTests
         host.Click(Play.Button("restart"));
         Assert.Contains("level loaded: 1 level_1", World.events);
         host.Frames(2);
+        Assert.Equal(1, Time.timeScale);
         host.Hold(KeyCode.Escape, 1);
         host.Frames(30);
         host.Click(Play.Button("home"));
@@ -89,6 +90,7 @@ public class HudTests
         host.Click(Play.Button("next"));
         host.Frames(1);
         Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal(1, Time.timeScale);
         Assert.Equal(2, PlayerPrefs.GetInt("level_score_1"));
     }
 
@@ -181,7 +183,8 @@ public class HudTests
     {
         var host = Play.Level(1);
         host.Frames(2);
-        var cam = Play.Get<Camera>("Main CameraA");
+        var cam = Play.Get<Camera>("water_camera");
+        Assert.NotSame(cam, Camera.main);
         var water = GameObject.Find("water_surface").transform.position;
         var view = cam.worldToCameraMatrix.MultiplyPoint(water + new Vector3(1, 0, -2));
         var clip = cam.projectionMatrix * new Vector4(view.x, view.y, view.z, 1);
