@@ -68,7 +68,7 @@ public class BotTests
         host.Frames(100);
         Assert.Equal("      3", comment.texts[1].text);
 
-        for (int i = 0; i < 200 && kamikaze; i++) host.Frames(1);
+        host.Until(() => !kamikaze, 200);
         Assert.False(kamikaze);
         Assert.False(guard);
         Assert.False(comment);
@@ -162,7 +162,7 @@ public class BotTests
         var bottom = BlockAt(24.5f, -1.5f);
         var top = BlockAt(24.5f, -0.5f);
         host.Hold(KeyCode.A, 150);
-        for (int i = 0; i < 100 && bottom; i++) host.Frames(1);
+        host.Until(() => !bottom, 100);
         Assert.False(bottom);
         Assert.Equal(10, Score);
         var popup = GameObject.Find("score_popup(Clone)").GetComponent<one_score>();

@@ -69,9 +69,7 @@ public class HudTests
         host.Frames(2);
         Play.Get<in_game_gui>("Player_sphere").actual_score = 30;
         Ball.transform.position = new Vector3(47, 0.5f, 0);
-        Input.held.Add(KeyCode.A);
-        for (int i = 0; i < 100 && Time.timeScale == 1; i++) host.Frames(1);
-        Input.held.Remove(KeyCode.A);
+        host.HoldUntil(KeyCode.A, () => Time.timeScale != 1, 100);
         Assert.Equal(0.0001f, Time.timeScale);
         Assert.False(Play.Get<in_game_gui>("Player_sphere").enabled);
         host.Frames(2);
