@@ -43,9 +43,9 @@ public class attack_script : MonoBehaviour{
     }
   }
   public void chardge_attack () {
-    // Uses fixedDeltaTime, which is constant, so the fill rate does not slow down with the 0.25
-    // time scale.
-    chardge_level += Time.fixedDeltaTime/5;
+    // Uses unscaledDeltaTime, which timeScale does not shrink, so the fill rate does not slow
+    // down with the 0.25 time scale.
+    chardge_level += Time.unscaledDeltaTime/5;
     prep_attack = true;
     Time.timeScale = 0.25f;
     rigidbody.freezeRotation = true;

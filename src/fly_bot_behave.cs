@@ -149,10 +149,12 @@ public class fly_bot_behave : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Every hit refills the player's attack power and runs die(), which also handles smoke and
-	/// death checks.
+	/// Every hit on a living bot refills the player's attack power and runs die(), which also
+	/// handles smoke and death checks.
 	/// </summary>
 	public void inflict_damage(int _damage)	{
+		if(health<1)
+			return;
 		health-=_damage;
 		player_attack.restore_power();
 		die();

@@ -44,6 +44,7 @@ public class in_game_gui : MonoBehaviour
     private settings settings_s;
     private Rect mobile_wheel = new Rect(0, 0, 0, 0);
     private bool poused;
+    private int pouse_frame;
     private bool show_menu;
     [HideInInspector]
     public bool loading;
@@ -153,10 +154,10 @@ public class in_game_gui : MonoBehaviour
         }
         if (poused) {
             if (global_x < -0.2f) {
-                // The pause sets Time.timeScale to a tiny value, so the slide uses fixedDeltaTime,
-                // which timeScale does not shrink, to keep moving; at 1100 units per step the
-                // 500-unit offset closes in about half a second at a 0.02 step.
-                global_x += Time.fixedDeltaTime * 1100;
+                // The pause sets Time.timeScale to a tiny value, so the slide uses
+                // unscaledDeltaTime, which timeScale does not shrink, to keep moving; at 1100 units
+                // per second the 500-unit offset closes in about half a second.
+                global_x += Time.unscaledDeltaTime * 1100;
             }
             if (global_x > 0) {
                 global_x = 0;
@@ -167,7 +168,7 @@ public class in_game_gui : MonoBehaviour
             if (global_x < -498) {
                 show_menu = false;
             } else {
-                global_x -= Time.fixedDeltaTime * 1100;
+                global_x -= Time.unscaledDeltaTime * 1100;
             }
         }
         // Every menu button is laid out relative to global_x, so the whole panel slides as one;
@@ -232,8 +233,9 @@ public class in_game_gui : MonoBehaviour
             if (show_menu) {
                 GUI.DrawTexture(menu_tex_r, menu_tex, ScaleMode.StretchToFill, true, 0f);
                 // Escape resumes only while the menu is shown; while it is hidden the same key
-                // pauses, so both branches must stay exclusive.
-                if (GUI.Button(resume_r, string.Empty, resume_style) || Input.GetKeyDown(KeyCode.Escape)) {
+                // pauses, so both branches must stay exclusive, also across the several GUI passes
+                // of the frame that paused.
+                if (GUI.Button(resume_r, string.Empty, resume_style) || (Input.GetKeyDown(KeyCode.Escape) && pouse_frame != Time.frameCount)) {
                     gui_sound_s.play_click(3);
                     // Resuming waits two frames so that the same Escape press or click is not read
                     // again as a new pause.
@@ -241,9 +243,6 @@ public class in_game_gui : MonoBehaviour
                 }
                 if (GUI.Button(restart_r, string.Empty, restart_style)) {
                     gui_sound_s.play_click(3);
-                    // The level is reloaded at once here, so the loading coroutine that follows
-                    // may not run before the scene changes.
-                    Application.LoadLevel(Application.loadedLevel);
                     StartCoroutine(load_level_custo(Application.loadedLevel));
                 }
                 if (GUI.Button(main_menu_r, string.Empty, home_style)) {
@@ -272,6 +271,7 @@ public class in_game_gui : MonoBehaviour
                     if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.P)) {
                         if (!poused) {
                             poused = true;
+                            pouse_frame = Time.frameCount;
                             global_x = -500;
                             show_menu = true;
                             // A near-zero rather than zero time scale keeps deltaTime-driven code

@@ -84,9 +84,9 @@ public class lvl_complete : MonoBehaviour
     public virtual void Update()
     {
         if (cur_score < actual_score) {
-            // The count-up adds 30% of the final score per fixed step, for example 1000 points
-            // rise by 6 per 0.02 step, reaching the total in about 3.3 seconds, then clamps.
-            cur_score += Time.fixedDeltaTime * 0.3f * actual_score;
+            // The count-up adds 30% of the final score per unscaled second, for example 1000
+            // points rise by 6 per 0.02 s frame, reaching the total in about 3.3 seconds, then clamps.
+            cur_score += Time.unscaledDeltaTime * 0.3f * actual_score;
         }
         if (cur_score > actual_score) {
             cur_score = actual_score;

@@ -37,6 +37,7 @@ public class main_menu : MonoBehaviour {
 
 	private wanna_quit quit_s;
 	private int gui_stage;
+	private int stage_frame;
 	private gui_click gui_sound_s;
 
 	public Texture blender_icon;
@@ -120,7 +121,9 @@ public class main_menu : MonoBehaviour {
 
 			// Web players get no quit button. Its slot opens the credits instead.
 			if(Application.platform != RuntimePlatform.OSXWebPlayer && Application.platform != RuntimePlatform.WindowsWebPlayer){ 
-				if(GUI.Button(quit_r, "", quit_style) || Input.GetKeyDown(KeyCode.Escape)){
+				// An Escape that has just returned to this screen is not read again by a later GUI
+				// pass of the same frame.
+				if(GUI.Button(quit_r, "", quit_style) || (Input.GetKeyDown(KeyCode.Escape) && stage_frame != Time.frameCount)){
 					gui_sound_s.play_click(3);
 					quit_s.enabled = true;
 					// Hands control to the quit prompt. This menu stops drawing until it is
@@ -151,6 +154,7 @@ public class main_menu : MonoBehaviour {
 			if(GUI.Button(back_r, "", back_style) || Input.GetKeyDown(KeyCode.Escape)){
 				gui_sound_s.play_click(2);
 				gui_stage = 0;
+				stage_frame = Time.frameCount;
 				// The tiles are hidden rather than destroyed, so spawn_single_levels is not called
 				// again.
 				foreach (GameObject s_l in all_level_go){ 
@@ -166,6 +170,7 @@ public class main_menu : MonoBehaviour {
 			if(GUI.Button(back_r, "", back_style) || Input.GetKeyDown(KeyCode.Escape)){
 				gui_sound_s.play_click(2);
 				gui_stage = 0;
+				stage_frame = Time.frameCount;
 			}
 
 			GUI.Label(me_r, "Developed by GarmeRio");

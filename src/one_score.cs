@@ -75,12 +75,12 @@ public class one_score : MonoBehaviour {
 	}
 	
 	public virtual void  animate_rect (){
-		// Shrinks from 4 toward 1.2. At a 0.02 step, that is 0.09 per frame.
-		if ( anim_stage == 0 && anim_size > 1.2f ) anim_size -= Time.fixedDeltaTime * 4.5f;
+		// Shrinks from 4 toward 1.2. In a 0.02 s frame, that is 0.09.
+		if ( anim_stage == 0 && anim_size > 1.2f ) anim_size -= Time.unscaledDeltaTime * 4.5f;
 		if ( anim_stage == 2 ){
-			add_y = Mathf.Lerp ( add_y, -80 ,  Time.fixedDeltaTime / 1.1f);
+			add_y = Mathf.Lerp ( add_y, -80 ,  Time.unscaledDeltaTime / 1.1f);
 			// Grows back and is destroyed once it reaches 5.
-			if ( anim_size < 5 ) anim_size += Time.fixedDeltaTime * 10;
+			if ( anim_size < 5 ) anim_size += Time.unscaledDeltaTime * 10;
 			else Destroy ( gameObject );
 		}
 	}

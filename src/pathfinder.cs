@@ -143,6 +143,7 @@ public class pathfinder : MonoBehaviour {
 		}
 		
 		// Reached when the open list runs out without arriving at end_n.
+		last_path = null;
 		return null;
 	}
 	

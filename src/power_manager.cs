@@ -47,10 +47,10 @@ public class power_manager : MonoBehaviour {
 		if(can_use_wheel){
 			if(Input.GetMouseButton(2) || Input.GetKey(KeyCode.X) || x_down){
 				power_wheel_on = true;
-				// Time.fixedDeltaTime is not scaled by timeScale, so the easing speed stays
-				// constant as time slows. At 0.02 each frame closes 16% of the remaining gap.
-				Time.timeScale = Mathf.Lerp (Time.timeScale, 0.0001f, Time.fixedDeltaTime*8);
-				Camera.main.fieldOfView = Mathf.Lerp (Camera.main.fieldOfView, 40, Time.fixedDeltaTime*8);
+				// Time.unscaledDeltaTime is not scaled by timeScale, so the easing speed stays
+				// constant as time slows. A 0.02 s frame closes 16% of the remaining gap.
+				Time.timeScale = Mathf.Lerp (Time.timeScale, 0.0001f, Time.unscaledDeltaTime*8);
+				Camera.main.fieldOfView = Mathf.Lerp (Camera.main.fieldOfView, 40, Time.unscaledDeltaTime*8);
 			}
 			// Releasing the key or button snaps time and field of view straight back instead of
 			// easing them.

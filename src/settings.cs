@@ -68,10 +68,10 @@ public class settings : MonoBehaviour
 	
 		if(show)
 		{
-			// Slides in at 1500 units per second, scaled by the fixed step rather than the frame
-			// time, then clamps at 0 so it cannot overshoot.
+			// Slides in at 1500 units per second, scaled by the unscaled frame time so that a
+			// paused time scale does not stop it, then clamps at 0 so it cannot overshoot.
 			if(global_x>0)
-				global_x -=Time.fixedDeltaTime*1500;
+				global_x -=Time.unscaledDeltaTime*1500;
 			
 			if(global_x<0)
 				global_x=0;
@@ -81,7 +81,7 @@ public class settings : MonoBehaviour
 			// Stops 3 short of 500 so the last step does not have to land exactly on it; after
 			// that Update stops until something enables it again.
 			if(global_x<500-3)
-				global_x+=Time.fixedDeltaTime*1500;
+				global_x+=Time.unscaledDeltaTime*1500;
 			else
 				enabled =false;
 		}

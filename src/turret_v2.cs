@@ -35,6 +35,7 @@ public class turret_v2 : MonoBehaviour
 	public Transform[] spawn_points;
 	public AudioClip shoot_Fx;
 	private bool shooting;
+	private bool shoot_loop;
 	private comment_system comment_s;
 	private Transform down_comment_pos;
 	public bool comment_down;
@@ -119,7 +120,11 @@ public class turret_v2 : MonoBehaviour
 		{
 			if (!shooting && player_visible)
 			{
-				StartCoroutine(shoot_co());
+				// A loop still waiting for its next shot goes on firing instead of a second one.
+				if (!shoot_loop)
+				{
+					StartCoroutine(shoot_co());
+				}
 				shooting = true;
 			}
 			if (!player_visible)
@@ -190,6 +195,7 @@ public class turret_v2 : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator shoot_co()
 	{
+		shoot_loop = true;
 		while (true)
 		{
 			yield return new WaitForSeconds(1.2f);
@@ -226,6 +232,7 @@ public class turret_v2 : MonoBehaviour
 			}
 			if (!shooting)
 			{
+				shoot_loop = false;
 				break;
 			}
 		}

@@ -27,6 +27,8 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float deltaTime = 0.02f;
         public static float fixedDeltaTime = 0.02f;
+        public static float unscaledDeltaTime { get { return 0.02f; } }
+        public static int frameCount { get { return World.frame; } }
         public static float time { get { return (float)now; } }
         internal static void Advance() { deltaTime = 0.02f * timeScale; now += deltaTime; }
         internal static void Reset() { now = 0; timeScale = 1; deltaTime = 0.02f; }

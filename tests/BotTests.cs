@@ -53,6 +53,33 @@ public class BotTests
     }
 
     [Fact]
+    public void FlyBotRammedFasterThan10DiesOnce()
+    {
+        var host = Play.Level(3);
+        host.Frames(5);
+        var bot = Bots[0];
+        // A glancing hit: the ball keeps more than 10 of its speed while it touches the bot.
+        Ball.transform.position = bot.transform.position + new Vector3(0.5f, 0.95f, 0);
+        Ball.rigidbody.velocity = new Vector3(-15, 0, 0);
+        host.Frames(2);
+        Assert.False(bot);
+        Assert.Equal(1, Count("bot_wreck(Clone)"));
+        Assert.Equal(100, Score);
+    }
+
+    [Fact]
+    public void PathSearchToAnUnlinkedWaypointGivesNoPathEachTime()
+    {
+        var host = Play.Level(3);
+        host.Frames(1);
+        var finder = Bots[0].GetComponent<pathfinder>();
+        Assert.NotNull(finder.calculate_path(finder.all_nodes[0], finder.all_nodes[3]));
+        var lone = new GameObject("waypoint").AddComponent<node_script>();
+        Assert.Null(finder.calculate_path(finder.all_nodes[0], lone));
+        Assert.Null(finder.calculate_path(finder.all_nodes[0], lone));
+    }
+
+    [Fact]
     public void KamikazeCountsDownThenBlowsUpTheBallTheBlockAndTheGuardNearby()
     {
         var host = Play.Level(3);

@@ -19,7 +19,7 @@ public class HudTests
         Input.held.Remove(KeyCode.I);
         Assert.Contains(World.gui, c => c.text == "50 level_1");
 
-        host.Hold(KeyCode.Escape, 1);
+        host.PressDrawnTwice(KeyCode.Escape, Play.Get<in_game_gui>("Player_sphere").OnGUI);
         Assert.Equal(0.00001f, Time.timeScale);
         host.Frames(30);
         Assert.True(Play.Drawn("pause_menu"));
@@ -37,6 +37,7 @@ public class HudTests
         host.Click(Play.Button("settings"));
         Assert.True(Play.Get<settings>("Player_sphere").show);
         host.Click(Play.Button("restart"));
+        host.Frames(1);
         Assert.Contains("level loaded: 1 level_1", World.events);
         host.Frames(2);
         Assert.Equal(1, Time.timeScale);

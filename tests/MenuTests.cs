@@ -41,7 +41,7 @@ public class MenuTests
         var host = Play.Level(0);
         host.Frames(2);
         host.Click(Play.Button("play"));
-        host.Hold(KeyCode.Escape, 1);
+        host.PressDrawnTwice(KeyCode.Escape, Play.Get<main_menu>("Main Camera").OnGUI);
         Assert.False(Play.Drawn("lock"));
         Assert.True(Play.Drawn("play"));
 

@@ -32,6 +32,16 @@ public static class Play
         finally { Input.held.Remove(key); }
     }
 
+    /// <summary>A key pressed in a frame whose GUI is drawn once more, as Unity draws it once an event.</summary>
+    public static void PressDrawnTwice(this Host host, KeyCode key, Action onGui)
+    {
+        Input.held.Add(key);
+        host.Frames(1);
+        onGui();
+        Input.held.Remove(key);
+        host.Frames(1);
+    }
+
     public static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
     public static bool Drawn(string name)

@@ -102,6 +102,24 @@ public class TurretTests
     }
 
     [Fact]
+    public void TurretV2KeepsFiringEvery1_2sWhenTheBallIsHiddenBrieflyWithinTheWait()
+    {
+        var host = Play.Level(4);
+        Ball.transform.position = new Vector3(16, 0.5f, 0);
+        host.Until(() => Lasers == "laser_red", 300);
+        host.Frames(30);
+        // A screen hides the ball for a fifth of a second, while the firing loop waits to shoot.
+        var screen = new GameObject("screen");
+        screen.transform.position = new Vector3(25, 1, 0);
+        screen.AddComponent<BoxCollider>().size = new Vector3(0.2f, 2, 4);
+        host.Frames(10);
+        screen.SetActive(false);
+        World.events.Clear();
+        host.Frames(180);
+        Assert.Equal(3, World.events.Count(e => e.StartsWith("sound: turret_v2_shoot")));
+    }
+
+    [Fact]
     public void TurretV2PushesTheRammingBallAwayAndIsWreckedByIt()
     {
         var host = Play.Level(4);
