@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Speech bubble that follows its parent with fixed offsets and removes itself when the parent is
@@ -34,10 +32,8 @@ public class comment_one : MonoBehaviour
 		texts[2].text = string.Empty;
 		// Children stay hidden for the first three frames, then fix_snap_co shows them, so the
 		// bubble is not seen before it has moved onto its parent.
-		var trans_enumerator = UnityRuntimeServices.GetEnumerator(transform);
-		while (trans_enumerator.MoveNext())
+		foreach (Transform cur_trans in transform)
 		{
-			Transform cur_trans = ((Transform)RuntimeServices.Coerce(trans_enumerator.Current, typeof(Transform)));
 			cur_trans.gameObject.SetActive(false);
 		}
 	}
@@ -88,10 +84,8 @@ public class comment_one : MonoBehaviour
 		yield return null;
 		yield return null;
 		yield return null;
-		var trans_enumerator = UnityRuntimeServices.GetEnumerator(transform);
-		while (trans_enumerator.MoveNext())
+		foreach (Transform cur_trans in transform)
 		{
-			Transform cur_trans = ((Transform)RuntimeServices.Coerce(trans_enumerator.Current, typeof(Transform)));
 			cur_trans.gameObject.SetActive(true);
 		}
 	}

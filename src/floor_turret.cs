@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Turret that sweeps back and forth, builds up suspicion while the uncloaked player is seen inside

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class in_game_gui : MonoBehaviour

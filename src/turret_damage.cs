@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class turret_damage : MonoBehaviour

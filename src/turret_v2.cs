@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Turret that tracks with lasers, green while calm and red while alerted, and shows speech bubbles

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Trigger volume that records whether the player sphere is currently inside it.

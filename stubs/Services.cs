@@ -1,8 +1,7 @@
 // Headless stand-in for Unity's static services (UnityEngine): time, input fed by the host, the
-// recorded immediate-mode GUI, screen, application, player prefs, quality and debug; plus the
-// runtime helpers of Unity's script compilers. Written from the scripts' calls; not the engine.
+// recorded immediate-mode GUI, screen, application, player prefs, quality and debug. Written from
+// the scripts' calls; not the engine.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 
@@ -228,27 +227,5 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine("log: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
-    }
-}
-
-namespace Boo.Lang.Runtime
-{
-    /// <summary>Stand-in for the Boo runtime's cast helper that UnityScript code compiles to.</summary>
-    public static class RuntimeServices
-    {
-        public static object Coerce(object value, Type toType)
-        {
-            if (value == null || toType.IsInstanceOfType(value)) return value;
-            return Convert.ChangeType(value, toType);
-        }
-    }
-}
-
-namespace UnityScript.Lang
-{
-    /// <summary>Stand-in for UnityScript's runtime helper that enumerates a value, such as a Transform's children.</summary>
-    public static class UnityRuntimeServices
-    {
-        public static IEnumerator GetEnumerator(object obj) { return ((IEnumerable)obj).GetEnumerator(); }
     }
 }
