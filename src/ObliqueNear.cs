@@ -12,7 +12,7 @@ public class ObliqueNear : MonoBehaviour
 	{
 		// q is the frustum corner picked by the signs of the plane's x and y, brought back into
 		// camera space.
-		var q = projection.inverse*new Vector4((float)(Mathf.Sign(clipPlane.x)),(float)(Mathf.Sign(clipPlane.y)),1f,1f);
+		var q = projection.inverse*new Vector4(Mathf.Sign(clipPlane.x),Mathf.Sign(clipPlane.y),1f,1f);
 		//Calculate scaled plane
 		var c = clipPlane*(2.0f/Vector4.Dot(clipPlane,q));
 		//Replace third row of the projection matrix

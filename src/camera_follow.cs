@@ -38,16 +38,15 @@ public class camera_follow : MonoBehaviour {
 		
 		// Aims 1.5 units above the player.
 		float _y_to = Mathf.Lerp ( my_trans.position.y, player_trans.position.y + 1.5f, Time.deltaTime * 4 );
-		var temp_pos1 = my_trans.position;
-		temp_pos1.y = _y_to;
-		my_trans.position = temp_pos1;
+		temp_pos = my_trans.position;
+		temp_pos.y = _y_to;
+		my_trans.position = temp_pos;
 		
 		if ( !Camera.main.orthographic ) lean_angle ();
 		else {
 			// Orthographic view faces straight along yaw 180 with no lean.
-			int _angle = 180;
 			var temp_angle = my_trans.eulerAngles;
-			temp_angle.y = _angle;
+			temp_angle.y = 180;
 			my_trans.eulerAngles = temp_angle; 
 		}
 	}
@@ -55,21 +54,19 @@ public class camera_follow : MonoBehaviour {
 	public virtual void  lean_angle (){
 		var _direction = my_trans.InverseTransformPoint ( player_trans.position );
 		// Yaw toward the player in camera space. The camera turns a fraction of it each frame.
-		float _angle = Mathf.Atan2 ( _direction.x, _direction.z * 1 ) * Mathf.Rad2Deg;
+		float _angle = Mathf.Atan2 ( _direction.x, _direction.z ) * Mathf.Rad2Deg;
 		my_trans.Rotate (0, _angle * Time.deltaTime * 2, 0);
 		
 		// Yaw is clamped to 176-184 degrees, a lean of at most 4 either way.
 		if ( my_trans.eulerAngles.y > 180 + 4 ) {
-			int _angle1 = 180 + 4;
-			var temp_angle1 = my_trans.eulerAngles;
-			temp_angle1.y = _angle1;
-			my_trans.eulerAngles = temp_angle1;
+			var temp_angle = my_trans.eulerAngles;
+			temp_angle.y = 180 + 4;
+			my_trans.eulerAngles = temp_angle;
 		}
 		if ( my_trans.eulerAngles.y < 180 - 4 ){
-			int _angle2 = 180 - 4;
-			var temp_angle2 = my_trans.eulerAngles;
-			temp_angle2.y = _angle2;
-			my_trans.eulerAngles = temp_angle2;
+			var temp_angle = my_trans.eulerAngles;
+			temp_angle.y = 180 - 4;
+			my_trans.eulerAngles = temp_angle;
 		}
 	}
 	

@@ -147,7 +147,7 @@ public class floor_turret : MonoBehaviour
 			// The random interval spreads the checks out so many turrets do not raycast on the
 			// same frame.
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0.2f, 0.5f));
-			if (!(player_trans == null))
+			if (player_trans != null)
 			{
 				if (player_dist <= 40)
 				{

@@ -8,7 +8,7 @@ public class if_main_menu : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		player_go = (GameObject)GameObject.Find("Player_sphere");
+		player_go = GameObject.Find("Player_sphere");
 	}
 	
 	public virtual void Start()

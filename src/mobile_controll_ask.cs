@@ -31,12 +31,11 @@ public class mobile_controll_ask : MonoBehaviour
 		}
 		else
 		{
+			// Destroy is deferred, so removing children while enumerating this transform does
+			// not disturb the loop.
+			foreach (Transform go in transform)
 			{
-			    // Destroy is deferred, so removing children while enumerating this transform does
-			    // not disturb the loop.
-			    IEnumerator iterator = transform.GetEnumerator();
-			     Transform go;   while(iterator.MoveNext()) {go = (Transform)iterator.Current; {
-				Destroy(go.gameObject);} }
+				Destroy(go.gameObject);
 			}
 		}
 		show_gui = false;
@@ -69,13 +68,10 @@ public class mobile_controll_ask : MonoBehaviour
 	public virtual void toogle_float_text(bool _on)
 	{
 		Component[] temp_gui_follows = GetComponentsInChildren(typeof(gui_follow));
-		gui_follow buf;
-		foreach (gui_follow buf_loopVariable in temp_gui_follows)
+		foreach (gui_follow buf in temp_gui_follows)
 		{
-			buf = buf_loopVariable;
 			buf.enabled = _on;
 		}
-		buf = null;
 	}
 	
 	public virtual void OnGUI()

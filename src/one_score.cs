@@ -23,7 +23,7 @@ public class one_score : MonoBehaviour {
 	
 	public one_score () {
 		text_r = new Rect ( 0, 0, 0, 0 );
-		text = new String (new System.Char [] {});
+		text = String.Empty;
 		vec3 = new Vector3 ( 0, 0, 0 );
 		anim_size = 1;
 	}

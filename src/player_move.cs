@@ -75,14 +75,14 @@ public class player_move : MonoBehaviour{
       rigidbody.velocity = new_vel;
       rigidbody.AddForce(Vector3.up*850);
     }else if(_to == 1){
-      Vector3 new_vel1 = rigidbody.velocity;
-      new_vel1.x = 0;
-      rigidbody.velocity = new_vel1;
+      Vector3 new_vel = rigidbody.velocity;
+      new_vel.x = 0;
+      rigidbody.velocity = new_vel;
       rigidbody.AddForce(Vector3.left*850);
     } else if(_to == 2){
-      Vector3 new_vel2 = rigidbody.velocity;
-      new_vel2.x = 0;
-      rigidbody.velocity = new_vel2;
+      Vector3 new_vel = rigidbody.velocity;
+      new_vel.x = 0;
+      rigidbody.velocity = new_vel;
       rigidbody.AddForce(Vector3.right*850);
     }
   }
@@ -147,16 +147,16 @@ public class player_move : MonoBehaviour{
       rigidbody.velocity = new_vel;
     }
     if(rigidbody.velocity.x < -_limit){
-      Vector3 new_vel1 = rigidbody.velocity;
-      new_vel1.x = -_limit;
-      rigidbody.velocity = new_vel1;
+      Vector3 new_vel = rigidbody.velocity;
+      new_vel.x = -_limit;
+      rigidbody.velocity = new_vel;
     }
     // Upward speed may exceed the horizontal limit by 2, e.g. 9 when the limit is 7; falling speed
     // is never capped.
     if(rigidbody.velocity.y > _limit+2){
-      Vector3 new_vel2 = rigidbody.velocity;
-      new_vel2.y = _limit+2;
-      rigidbody.velocity = new_vel2;
+      Vector3 new_vel = rigidbody.velocity;
+      new_vel.y = _limit+2;
+      rigidbody.velocity = new_vel;
     }
   }
   public void OnCollisionEnter(Collision collision){

@@ -60,8 +60,7 @@ public class turret_v2 : MonoBehaviour
 			// target is the patrol point. A lost player freezes the aim.
 			if (target_trans != player_trans || player_visible)
 			{
-				Vector3 t_pos = new Vector3(0, 0, 0);
-				t_pos = guns_trans.InverseTransformPoint(target_trans.position);
+				Vector3 t_pos = guns_trans.InverseTransformPoint(target_trans.position);
 				float target_angle = Mathf.Atan2(t_pos.x, t_pos.z) * (180 / Mathf.PI);
 				// cur_angle starts at 0 each frame, so the turn applied is a fraction of the
 				// remaining offset, about speed times deltaTime per frame.
@@ -206,11 +205,8 @@ public class turret_v2 : MonoBehaviour
 				Transform hit_trans = hit.transform;
 				GameObject hit_go = hit_trans.gameObject;
 				Vector3 hit_pos = hit.point;
-				Transform[] spawn_points_iterator_0 = spawn_points;
-				int spawn_points_iterator_1 = 0;
-				while (spawn_points_iterator_1 < spawn_points_iterator_0.Length)
+				foreach (Transform b_pos in spawn_points)
 				{
-					Transform b_pos = spawn_points_iterator_0[spawn_points_iterator_1];
 					GameObject cur_bullet = (GameObject)Instantiate(bullet_prefab, b_pos.position, Quaternion.identity);
 					bullet_script cur_bullet_s = (bullet_script)cur_bullet.GetComponent(typeof(bullet_script));
 					if (hit_go.name == "Player_sphere")
@@ -225,7 +221,6 @@ public class turret_v2 : MonoBehaviour
 					{
 						cur_bullet_s.target_vec3 = hit_pos;
 					}
-					++spawn_points_iterator_1;
 				}
 			}
 			if (!shooting)
