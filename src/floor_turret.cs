@@ -30,9 +30,9 @@ public class floor_turret : MonoBehaviour
 	private float patrol_rot;
 	public float patrol_speed = 30.0f;
 	/// <summary>
-	/// Parses to false, so the first sweep runs toward negative angles.
+	/// Starts false, so the first sweep runs toward negative angles.
 	/// </summary>
-	private bool reversed = Boolean.Parse("False");
+	private bool reversed = false;
 	private bool patrol_init;
 	private float cull_timmer;
 	public Transform ray_point;
@@ -76,7 +76,7 @@ public class floor_turret : MonoBehaviour
 			set_ring_color();
 			// Angle in degrees within the X/Y plane, shifted by 180 one way or the other so it
 			// matches the sign convention used by the angle_mec animator parameter.
-			player_angle = Mathf.Atan2(guns.position.x - player_trans.position.x, guns.position.y - player_trans.position.y) * (180 / Mathf.PI);
+			player_angle = Mathf.Atan2(guns.position.x - player_trans.position.x, guns.position.y - player_trans.position.y) * Mathf.Rad2Deg;
 			if (player_trans.position.x >= guns.position.x)
 			{
 				player_angle += 180;
@@ -153,7 +153,7 @@ public class floor_turret : MonoBehaviour
 				{
 					RaycastHit hit = new RaycastHit();
 					// Excludes layers 2, 12 and 14 from the sight line.
-					int layerMask = ~((0x00004000 | (1 << 2)) | (1 << 12));
+					int layerMask = ~((1 << 14) | (1 << 2) | (1 << 12));
 					// Starts 2 units up from the turret base so the ground does not block the
 					// line.
 					if (Physics.Linecast(my_trans.position + new Vector3(0f, 2f, 0f), player_trans.position, out hit, layerMask))
@@ -292,7 +292,7 @@ public class floor_turret : MonoBehaviour
 		}
 		RaycastHit hit = new RaycastHit();
 		// Ignores layers 2 and 12.
-		int layerMask = ~(0x00001000 | (1 << 2));
+		int layerMask = ~((1 << 12) | (1 << 2));
 		if (Physics.Raycast(ray_point.position, ray_point.forward, out hit, Mathf.Infinity, layerMask))
 		{
 			Transform hit_trans = hit.transform;

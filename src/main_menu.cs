@@ -75,8 +75,7 @@ public class main_menu : MonoBehaviour {
 		loading = false;
 		// timeScale persists across scene loads, so a slowed value is reset here.
 		Time.timeScale = 1;
-		// -1 is SleepTimeout.NeverSleep.
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		// These override the field initializers. Every Rect below is in 1280x800 units.
 		originalWidth = 1280;

@@ -12,10 +12,10 @@ public class my_static : MonoBehaviour {
 	public static  bool is_it_visible ( Transform _from,  Transform _tar,  bool _ignore_wps) {
 		RaycastHit hit;
 		hit = new RaycastHit();
-		int mask = -53253;
+		int mask = ~((1 << 2) | (1 << 12) | (1 << 14) | (1 << 15));
 		// _ignore_wps switches to a different layer mask.
 		if(_ignore_wps)
-			mask = -61445;
+			mask = ~((1 << 2) | (1 << 12) | (1 << 13) | (1 << 14) | (1 << 15));
 		
 		if (Physics.Linecast (_from.position, _tar.position, out hit, mask) && hit.transform == _tar){
 			return true;

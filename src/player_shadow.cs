@@ -30,8 +30,8 @@ public class player_shadow : MonoBehaviour
 		// grap_lvl is reread every frame, so changing it hides the blob at once.
 		if( !(!use || PlayerPrefs.GetInt("grap_lvl")!=0))
 		{
-			// 262144 is 1 << 18, so the rays hit only layer 18.
-			var layerMask = 262144;
+			// The rays hit only layer 18.
+			var layerMask = 1 << 18;
 			RaycastHit hit_fw;
 			Debug.DrawRay(my_trans.position+sec_ray, (-Vector3.up+target+sec_ray)*3);
 			// The offset ray, reaching 3.5, must hit before the main ray is cast; if either

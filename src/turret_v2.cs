@@ -61,7 +61,7 @@ public class turret_v2 : MonoBehaviour
 			if (target_trans != player_trans || player_visible)
 			{
 				Vector3 t_pos = guns_trans.InverseTransformPoint(target_trans.position);
-				float target_angle = Mathf.Atan2(t_pos.x, t_pos.z) * (180 / Mathf.PI);
+				float target_angle = Mathf.Atan2(t_pos.x, t_pos.z) * Mathf.Rad2Deg;
 				// cur_angle starts at 0 each frame, so the turn applied is a fraction of the
 				// remaining offset, about speed times deltaTime per frame.
 				float cur_angle = 0.0f;
@@ -199,7 +199,7 @@ public class turret_v2 : MonoBehaviour
 			audio.PlayOneShot(shoot_Fx, 10f);
 			RaycastHit hit = new RaycastHit();
 			// Ignores layers 2 and 12 through 15.
-			int layerMask = ~(0x0000F000 | (1 << 2));
+			int layerMask = ~((1 << 12) | (1 << 13) | (1 << 14) | (1 << 15) | (1 << 2));
 			if (Physics.Raycast(guns_trans.position, guns_trans.forward, out hit, Mathf.Infinity, layerMask))
 			{
 				Transform hit_trans = hit.transform;
