@@ -32,24 +32,24 @@ public class checkpoint : MonoBehaviour
 	{
 		my_trans=transform;
 		
-		GameObject[] all_into_one = GameObject.FindGameObjectsWithTag("check_point_laser");
-		foreach (GameObject bla in all_into_one)
-			all_lasers.Add(bla);
+		GameObject[] tagged = GameObject.FindGameObjectsWithTag("check_point_laser");
+		foreach (GameObject laser in tagged)
+			all_lasers.Add(laser);
 		
-		foreach(GameObject bla in my_lasers)
+		foreach(GameObject laser in my_lasers)
 		{
-			all_lasers.Remove(bla);
+			all_lasers.Remove(laser);
 		}
 		
-		all_into_one = GameObject.FindGameObjectsWithTag("checkpoint_light");
-		foreach (GameObject bla in all_into_one)
-			all_lights.Add(bla);
+		tagged = GameObject.FindGameObjectsWithTag("checkpoint_light");
+		foreach (GameObject light_go in tagged)
+			all_lights.Add(light_go);
 		all_lights.Remove(my_light);
 		
 		
-		all_into_one = GameObject.FindGameObjectsWithTag("checkpoint");
-		foreach (GameObject bla in all_into_one)
-			checkpoint_s_all.Add((checkpoint)bla.GetComponent(typeof(checkpoint)));
+		tagged = GameObject.FindGameObjectsWithTag("checkpoint");
+		foreach (GameObject check_go in tagged)
+			checkpoint_s_all.Add((checkpoint)check_go.GetComponent(typeof(checkpoint)));
 		checkpoint_s_all.Remove(this);
 	}
 	
@@ -67,19 +67,19 @@ public class checkpoint : MonoBehaviour
 			check.green=false;
 		}
 		
-		foreach(GameObject bla in my_lasers)
+		foreach(GameObject laser in my_lasers)
 		{
-			bla.renderer.material = green_laser_mat;
+			laser.renderer.material = green_laser_mat;
 		}
 		
-		foreach(GameObject bla in all_lasers)
+		foreach(GameObject laser in all_lasers)
 		{
-			bla.renderer.material = red_laser_mat;
+			laser.renderer.material = red_laser_mat;
 		}
 		
-		foreach(GameObject bla in all_lights)
+		foreach(GameObject light_go in all_lights)
 		{
-			bla.light.color = Color.red;
+			light_go.light.color = Color.red;
 		}
 		my_light.light.color=Color.green;
 		

@@ -85,7 +85,7 @@ public class floor_turret : MonoBehaviour
 			{
 				player_angle -= 180;
 			}
-			partol();
+			patrol();
 			// Tracking starts either once the player is fully spotted or after 0.8 seconds of
 			// continuous suspicion.
 			if (player_spotted || player_visible && spot_timmer > 0.8f)
@@ -99,7 +99,7 @@ public class floor_turret : MonoBehaviour
 		}
 	}
 	
-	public virtual void partol()
+	public virtual void patrol()
 	{
 		// Patrol runs only while the turret is not tracking; when tracking, patrol_init is cleared
 		// so the sweep resumes from wherever tracking left the angle.

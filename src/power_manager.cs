@@ -94,13 +94,13 @@ public class power_manager : MonoBehaviour {
 		
 		// The cloak icon sits dist above the object's screen point. The side icons sit only dist/7
 		// above it.
-		Rect down_icon_r = new Rect (pos.x-size/2, pos.y-dist-size/2 , size , size);
+		Rect up_icon_r = new Rect (pos.x-size/2, pos.y-dist-size/2 , size , size);
 		Rect left_icon_r = new Rect (pos.x-dist-size/2, pos.y-dist/7-size/2 , size , size);
 		Rect right_icon_r = new Rect (pos.x+dist-size/2, pos.y-dist/7-size/2 , size , size);
 		
 		
 		GUI.DrawTexture(left_icon_r , attack_icon, ScaleMode.ScaleToFit, true,0);
-		GUI.DrawTexture(down_icon_r , cloak_icon, ScaleMode.ScaleToFit, true,0);
+		GUI.DrawTexture(up_icon_r , cloak_icon, ScaleMode.ScaleToFit, true,0);
 		GUI.DrawTexture(right_icon_r , attack_icon, ScaleMode.ScaleToFit, true,0);
 	
 		Rect select_icon_r = new Rect (0, 0, size, size);
@@ -110,7 +110,7 @@ public class power_manager : MonoBehaviour {
 		if(selected_power == 0)
 			select_icon_r = left_icon_r;
 		else if(selected_power == 1)
-			select_icon_r = down_icon_r;
+			select_icon_r = up_icon_r;
 		else
 			select_icon_r = right_icon_r;
 		

@@ -18,11 +18,11 @@ public class shield : MonoBehaviour {
 			// Pushes the body away from the shield centre. Force grows with both the offset and
 			// its speed. At 1 unit away and speed 5, that is 1*150*5 = 750.
 			Vector3 _direction = other.transform.position - my_trans.position;
-			float _my_velocity = other.gameObject.rigidbody.velocity.magnitude;
-			print ( _my_velocity );
+			float _body_speed = other.gameObject.rigidbody.velocity.magnitude;
+			print ( _body_speed );
 			// A floor of 2 makes slow or resting bodies still bounce off.
-			if ( _my_velocity < 2 ) _my_velocity = 2;
-			other.gameObject.rigidbody.AddForce ( _direction * 150 * _my_velocity );
+			if ( _body_speed < 2 ) _body_speed = 2;
+			other.gameObject.rigidbody.AddForce ( _direction * 150 * _body_speed );
 		}
 	}
 	

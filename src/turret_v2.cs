@@ -20,7 +20,7 @@ public class turret_v2 : MonoBehaviour
 	private float spot_timmer;
 	private float cull_timmer;
 	public float cull_time = 2.5f;
-	private bool call_1;
+	private bool lasers_green;
 	private bool player_spotted;
 	private bool player_visible;
 	private bool player_vis_init;
@@ -81,20 +81,20 @@ public class turret_v2 : MonoBehaviour
 			}
 			if (player_spotted)
 			{
-				// call_1 makes the laser material swap happen once per state change instead of
-				// every frame.
-				if (call_1)
+				// lasers_green makes the laser material swap happen once per state change instead
+				// of every frame.
+				if (lasers_green)
 				{
-					call_1 = false;
+					lasers_green = false;
 					foreach (LineRenderer cur_r in lasers)
 					{
 						cur_r.material = laser_red_material;
 					}
 				}
 			}
-			else if (!call_1)
+			else if (!lasers_green)
 			{
-				call_1 = true;
+				lasers_green = true;
 				foreach (LineRenderer cur_r in lasers)
 				{
 					cur_r.material = laser_green_material;

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	static class MathFormat
 	{
-		public static string J(string f, params float[] v)
+		public static string Join(string f, params float[] v)
 		{
 			var s = new string[v.Length];
 			for (int i = 0; i < v.Length; i++) s[i] = v[i].ToString(f, CultureInfo.InvariantCulture);
@@ -22,7 +22,7 @@ namespace UnityEngine
 		public static Vector2 zero => new Vector2(0, 0);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-		public override string ToString() => "(" + MathFormat.J("F2", x, y) + ")";
+		public override string ToString() => "(" + MathFormat.Join("F2", x, y) + ")";
 	}
 
 	[Serializable]
@@ -77,7 +77,7 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 		public override bool Equals(object o) => o is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
-		public override string ToString() => "(" + MathFormat.J("F2", x, y, z) + ")";
+		public override string ToString() => "(" + MathFormat.Join("F2", x, y, z) + ")";
 	}
 
 	[Serializable]
@@ -93,7 +93,7 @@ namespace UnityEngine
 		public static Vector4 operator -(Vector4 a) => new Vector4(-a.x, -a.y, -a.z, -a.w);
 		public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
 		public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
-		public override string ToString() => "(" + MathFormat.J("F2", x, y, z, w) + ")";
+		public override string ToString() => "(" + MathFormat.Join("F2", x, y, z, w) + ")";
 	}
 
 	[Serializable]
@@ -219,7 +219,7 @@ namespace UnityEngine
 		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 		public override bool Equals(object o) => o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
 		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-		public override string ToString() => "(" + MathFormat.J("F2", x, y, z, w) + ")";
+		public override string ToString() => "(" + MathFormat.Join("F2", x, y, z, w) + ")";
 	}
 
 	[Serializable]
@@ -383,7 +383,7 @@ namespace UnityEngine
 		public static Color red => new Color(1, 0, 0);
 		public static Color green => new Color(0, 1, 0);
 		public static Color white => new Color(1, 1, 1);
-		public override string ToString() => "RGBA(" + MathFormat.J("F3", r, g, b, a) + ")";
+		public override string ToString() => "RGBA(" + MathFormat.Join("F3", r, g, b, a) + ")";
 	}
 
 	[Serializable]
@@ -395,7 +395,7 @@ namespace UnityEngine
 		public float yMax => y + height;
 		public override string ToString()
 		{
-			var s = MathFormat.J("F2", x, y, width, height).Split(", ");
+			var s = MathFormat.Join("F2", x, y, width, height).Split(", ");
 			return "(x:" + s[0] + ", y:" + s[1] + ", width:" + s[2] + ", height:" + s[3] + ")";
 		}
 	}
