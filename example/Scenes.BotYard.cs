@@ -12,7 +12,7 @@ public static partial class Scenes
         Box("ledge", new Vector3(3, -1, 0), new Vector3(26, 2, 4), "ground").layer = 18;
         Ground("ground", 16, 60, -2);
 
-        // E1: a fly bot patrols near the start in sight of the ball. The gate at x 8 lets the ball
+        // A fly bot patrols near the start in sight of the ball. The gate at x 8 lets the ball
         // roll under it (it hangs above the ground) but hides it from the bot, and the waypoints above the gate lead it round.
         var p1 = BotYardWaypoint(new Vector3(-5, 4, 0));
         var p2 = BotYardWaypoint(new Vector3(-1, 4, 0));
@@ -21,7 +21,7 @@ public static partial class Scenes
         Solid("gate", 7, 9, 1.2f, 6, "wall");
         BotYardFlyBot(new Vector3(-3, 4, 0), false, p1, p2);
 
-        // E9: a gas tank below the ledge for the ball to drop onto, and a block under the drop.
+        // A gas tank below the ledge for the ball to drop onto, and a block under the drop.
         With<gas_tank>(Box("gas_tank", new Vector3(19.2f, -1.4f, 0), new Vector3(1, 1.2f, 1), "gas_tank"), s =>
         {
             s.particle_fire_fx = Fx("tank_fire", 10); s.particle_blow_fx = Fx("tank_blast");
@@ -29,11 +29,11 @@ public static partial class Scenes
         });
         BotYardBlock(new Vector3(17.7f, -1.5f, 0), 10, 5);
 
-        // E10: two wall blocks, one on the other, to ram or break with G.
+        // Two wall blocks, one on the other, to ram or break with G.
         BotYardBlock(new Vector3(24.5f, -1.5f, 0), 10, 5);
         BotYardBlock(new Vector3(24.5f, -0.5f, 0), 10, 5);
 
-        // E1: behind a second gate, a kamikaze bot and a guard bot flying together; they pin a ball
+        // Behind a second gate, a kamikaze bot and a guard bot flying together; they pin a ball
         // that the low wall ahead has stopped.
         Solid("yard_gate", 33, 35, -0.8f, 4, "wall");
         BotYardWaypoint(new Vector3(32, 5, 0));
@@ -45,7 +45,7 @@ public static partial class Scenes
         var g2 = BotYardWaypoint(new Vector3(41, 3.5f, 0));
         BotYardFlyBot(new Vector3(38.5f, 3.5f, 0), false, g1, g2);
 
-        // E2: behind a low wall, a block and the enemy sphere between its waypoints, which lie by
+        // Behind a low wall, a block and the enemy sphere between its waypoints, which lie by
         // the walls so that the sphere turns back even after drifting while far from the ball.
         Solid("sphere_wall", 47, 48, -2, 0.5f, "wall");
         BotYardBlock(new Vector3(48.5f, -1.5f, 0), 10, 5);

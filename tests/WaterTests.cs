@@ -5,7 +5,7 @@ using UnityEngine;
 using static Play;
 using Xunit;
 
-// P4 in WaterWorks (level 2): the pool, floating things, lifts, the air lift, the fan, the moving
+// The water works (level 2): the pool, floating things, lifts, the air lift, the fan, the moving
 // platform, the rail cart, the shield, random_force and FollowTransform.
 public class WaterTests
 {
