@@ -69,7 +69,7 @@ public class in_game_gui : MonoBehaviour
         enabled = true;
         // timeScale persists across scene loads, so the pause or level end's value is reset here.
         Time.timeScale = 1;
-        if (Application.platform == RuntimePlatform.IPhonePlayer | Application.platform == RuntimePlatform.Android) {
+        if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) {
             isMobile = true;
         } else {
             isMobile = false;
@@ -330,7 +330,7 @@ public class in_game_gui : MonoBehaviour
             rigidbody.AddForce(Vector3.right * 30f * -_hoz);
         }
         foreach (Touch T in Input.touches) {
-            if (T.phase == TouchPhase.Began | T.phase == TouchPhase.Stationary | T.phase == TouchPhase.Moved) {
+            if (T.phase == TouchPhase.Began || T.phase == TouchPhase.Stationary || T.phase == TouchPhase.Moved) {
                 if (_acc == 0) {
                     if (rect_contains(ResizeGUI(left_arrow_r), T.position)) {
                         player_move_s.left_right(true);
@@ -346,9 +346,9 @@ public class in_game_gui : MonoBehaviour
                 }
                 // A new touch jumps only if it lands outside the power, wheel and pause areas,
                 // and, in arrow mode, outside both arrows.
-                if (T.phase == TouchPhase.Began & !rect_contains(ResizeGUI(use_power), T.position) & !rect_contains(ResizeGUI(mobile_wheel), T.position) & !rect_contains(ResizeGUI(pouse_r), T.position)) {
+                if (T.phase == TouchPhase.Began && !rect_contains(ResizeGUI(use_power), T.position) && !rect_contains(ResizeGUI(mobile_wheel), T.position) && !rect_contains(ResizeGUI(pouse_r), T.position)) {
                     if (_acc == 0) {
-                        if (!rect_contains(ResizeGUI(left_arrow_r), T.position) & !rect_contains(ResizeGUI(right_arrow_r), T.position)) {
+                        if (!rect_contains(ResizeGUI(left_arrow_r), T.position) && !rect_contains(ResizeGUI(right_arrow_r), T.position)) {
                             player_move_s.jump();
                         }
                     } else {
@@ -356,7 +356,7 @@ public class in_game_gui : MonoBehaviour
                     }
                 }
             }
-            if (T.phase == TouchPhase.Ended | T.phase == TouchPhase.Canceled) {
+            if (T.phase == TouchPhase.Ended || T.phase == TouchPhase.Canceled) {
                 if (rect_contains(ResizeGUI(use_power), T.position)) {
                     StartCoroutine(power_up_f());
                 }
@@ -410,8 +410,8 @@ public class in_game_gui : MonoBehaviour
         // Touch positions have y up from the bottom while GUI rects have y down from the top, so y
         // is flipped; edges count as outside.
         float new_y = Screen.height - t_pos.y;
-        if (t_pos.x > _rect.x & t_pos.x < x2) {
-            if (new_y < y2 & new_y > _rect.y) {
+        if (t_pos.x > _rect.x && t_pos.x < x2) {
+            if (new_y < y2 && new_y > _rect.y) {
                 return true;
             }
         }

@@ -63,7 +63,7 @@ public class lvl_complete : MonoBehaviour
         }
         // Stars are 1 below two_star_score, 2 from it up to three_star_score, and 3 from there; a
         // stored better result is never overwritten.
-        if (actual_score >= level_done.two_star_score & actual_score < level_done.three_star_score) {
+        if (actual_score >= level_done.two_star_score && actual_score < level_done.three_star_score) {
             if (PlayerPrefs.GetInt("level_score_" + _lvl) < 2) {
                 PlayerPrefs.SetInt("level_score_" + _lvl, 2);
             }
